@@ -89,8 +89,8 @@ internal class MultipliersPatch
         {
             ScrapAmountMult = MapSettings.ScrapAmountScalar.Value;
             ScrapValueMult = MapSettings.ScrapValueScalar.Value;
-            DayCycleMult = MapSettings.DayScalar.Value;
-            SpawnRateMult = MapSettings.TimeSpeedScalar.Value;
+            DayCycleMult = MapSettings.TimeSpeedScalar.Value;
+            SpawnRateMult = MapSettings.DayScalar.Value;
 
             if (MapSettings.Settings.ContainsKey(currLevel))
             {
