@@ -11,13 +11,11 @@ namespace BepInEx
     [AttributeUsage(AttributeTargets.Class)]
     public class BepInPlugin : Attribute
     {
-        public string GUID { get; }
         public string Name { get; }
         public Version Version { get; }
 
         public BepInPlugin(string GUID, string Name, string Version)
         {
-            this.GUID = GUID;
             this.Name = Name;
             this.Version = new Version(Version);
         }
@@ -44,6 +42,8 @@ namespace BepInEx.Bootstrap
             var manager = new GameObject("BepInEx_Manager");
             foreach (Type type in pluginAssemblies.SelectMany(assembly => assembly.GetTypes()).Where(type => type.IsDefined(typeof(BepInPlugin))))
             {
+                BepInPlugin info = type.GetCustomAttribute<BepInPlugin>();
+                Console.WriteLine($"[Info   :   BepInEx] Loading [{info.Name} {info.Version}]");
                 Component plugin = manager.AddComponent(type);
                 type.GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     ?.Invoke(plugin, BindingFlags.DoNotWrapExceptions, null, null, null);

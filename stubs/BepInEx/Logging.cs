@@ -10,10 +10,10 @@ namespace BepInEx.Logging
 
     public class ManualLogSource
     {
-        public string SourceName { get; }
+        private readonly string sourceName;
 
-        public ManualLogSource(string sourceName) => SourceName = sourceName;
+        public ManualLogSource(string sourceName) => this.sourceName = sourceName;
 
-        public void LogInfo(object data) => Console.WriteLine($"[Info   :{SourceName,10}] {data}");
+        public void LogInfo(object data) => Console.WriteLine($"[Info   :{sourceName,10}] {data}");
     }
 }
