@@ -50,16 +50,14 @@ namespace BepInEx.Configuration
     public abstract class ConfigEntryBase
     {
         public ConfigFile ConfigFile { get; }
-        public ConfigDefinition Definition { get; }
         public ConfigDescription Description { get; }
         public Type SettingType { get; }
         public object DefaultValue { get; }
         public abstract object BoxedValue { get; set; }
 
-        protected ConfigEntryBase(ConfigFile configFile, ConfigDefinition definition, Type settingType, object defaultValue, ConfigDescription description)
+        protected ConfigEntryBase(ConfigFile configFile, Type settingType, object defaultValue, ConfigDescription description)
         {
             ConfigFile = configFile;
-            Definition = definition;
             SettingType = settingType;
             DefaultValue = defaultValue;
             Description = description ?? new ConfigDescription("");
@@ -86,8 +84,8 @@ namespace BepInEx.Configuration
     {
         private T value;
 
-        internal ConfigEntry(ConfigFile configFile, ConfigDefinition definition, T defaultValue, ConfigDescription description)
-            : base(configFile, definition, typeof(T), defaultValue, description)
+        internal ConfigEntry(ConfigFile configFile, T defaultValue, ConfigDescription description)
+            : base(configFile, typeof(T), defaultValue, description)
         {
             value = defaultValue;
         }
@@ -148,7 +146,7 @@ namespace BepInEx.Configuration
         {
             if (entries.TryGetValue(configDefinition, out ConfigEntryBase bound))
                 return (ConfigEntry<T>)bound;
-            var entry = new ConfigEntry<T>(this, configDefinition, defaultValue, configDescription);
+            var entry = new ConfigEntry<T>(this, defaultValue, configDescription);
             entries[configDefinition] = entry;
             if (orphanedEntries.Remove(configDefinition, out string text))
                 entry.SetSerializedValue(text);
