@@ -37,6 +37,10 @@ public class GeneralRoundAndCompanyTests : GameTest
         var world = new World();
         Assert.Equal(3f, world.desk.grabObjectsWaitTime);
         Assert.Equal((5f, 5f), (world.bell.cooldownTime, world.bell.currentCooldownValue));
+        var lever = new GameObject("StartGameLever").AddComponent<InteractTrigger>();
+        lever.cooldownTime = 0.5f;
+        lever.Start();
+        Assert.Equal(0.5f, lever.cooldownTime);
         world.time.SetBuyingRateForDay();
         Assert.Equal(1f, world.round.companyBuyingRate);
     }
@@ -226,9 +230,9 @@ public class TeleportAndGearTests : GameTest
 
     [Theory]
     [InlineData(true, false, false, false)]
-    [InlineData(true, false, true, true)]
-    [InlineData(false, false, false, true)]
-    [InlineData(false, true, false, false)]
+    [InlineData(true, true, false, true)]
+    [InlineData(false, false, false, false)]
+    [InlineData(false, false, true, true)]
     public void KeyTurnsTheDoorInFrontAndIsKeptPerReusableKeys(bool locked, bool reusableUnlockKeys, bool reusableLockKeys, bool kept)
     {
         Set(UtilsMod.GearConfig, "Key Settings", "KeysCanLockDoors", true);

@@ -18,6 +18,8 @@ public class PestControlTests : GameTest
         world.manager.LoadNewLevel(0, world.experimentation);
         int Rarity(string enemy) => world.experimentation.Enemies.Single(each => each.enemyType.enemyName == enemy).rarity;
         Assert.Equal((12, 10), (Rarity("Pest"), Rarity("Statue")));
+        world.manager.LoadNewLevel(0, world.experimentation);
+        Assert.Equal(12, Rarity("Pest"));
     }
 }
 

@@ -20,13 +20,14 @@ internal class CompanyPatch
     }
 
     /// <summary>
-    /// Runs for every InteractTrigger that starts. Both fields are set so they begin equal.
+    /// Runs for every InteractTrigger that starts, but only the company's bell (BellDinger) is
+    /// changed. Both fields are set so they begin equal.
     /// </summary>
     [HarmonyPatch(typeof(InteractTrigger), "Start")]
     [HarmonyPostfix]
-    static void PatchBellCooldown (ref float ___cooldownTime, ref float ___currentCooldownValue)
+    static void PatchBellCooldown (InteractTrigger __instance, ref float ___cooldownTime, ref float ___currentCooldownValue)
     {
-        if (CompanySettings.BellCooldown.Value == 1f) return;
+        if (CompanySettings.BellCooldown.Value == 1f || __instance.name != "BellDinger") return;
         ___cooldownTime = CompanySettings.BellCooldown.Value;
         ___currentCooldownValue = ___cooldownTime;
     }

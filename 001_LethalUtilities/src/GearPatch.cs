@@ -44,12 +44,13 @@ internal class GearPatch
 		DoorLock component = raycastHit.transform.GetComponent<DoorLock>();
 		if (!component || component.isPickingLock) return false;
 		if(!component.isLocked && !GearSettings.KeysCanLockDoors.Value) return false;
+		// The lock is read before the RPC, which on the host turns the door at once.
+		bool wasLocked = component.isLocked;
 		// The same RPC is sent whether the door is locked or unlocked.
 		component.UnlockDoorServerRpc();
-		// The key is despawned only when ReusableLockKeys is off and either the door read unlocked
-		// or ReusableUnlockKeys is on.
-		if ((!component.isLocked || GearSettings.ReusableUnlockKeys.Value) &&
-			GearSettings.ReusableLockKeys.Value == false) player.DespawnHeldObject();
+		// The key is despawned unless it is reusable for what it just did: unlocking or locking.
+		if (wasLocked ? !GearSettings.ReusableUnlockKeys.Value :
+			!GearSettings.ReusableLockKeys.Value) player.DespawnHeldObject();
 
 		return false;
 	}

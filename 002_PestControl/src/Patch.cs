@@ -9,7 +9,7 @@ namespace PestControl
     {
         /// <summary>
         /// Runs as a prefix so rarities are scaled before the level spawns; each load scales the
-        /// level's current values again.
+        /// rarity that the enemy had before its first load, so loads don't compound.
         /// </summary>
         [HarmonyPatch(typeof(RoundManager), "LoadNewLevel"), HarmonyPrefix]
         private static void LoadNewLevel(ref SelectableLevel newLevel)
@@ -31,9 +31,10 @@ namespace PestControl
                     {
                         // Set new rarity according to weight
                         int rarity = enemy.rarity;
+                        if (!baseRarities.ContainsKey(enemy)) baseRarities[enemy] = rarity;
                         // Truncates toward zero, so multiplier 0.5 on rarity 25 plus 0 gives 12,
                         // and a negative result stays negative.
-                        enemy.rarity = (int)(enemy.rarity * pair.Value.x + pair.Value.y);
+                        enemy.rarity = (int)(baseRarities[enemy] * pair.Value.x + pair.Value.y);
                         Plugin.Log.LogInfo($"{entry}, old rarity: {rarity}, new rariy: {enemy.rarity}");
 
                         // Break from weights loop
@@ -54,5 +55,7 @@ namespace PestControl
         }
 
         private static Dictionary<string, Vector2> weights = new();
+
+        private static Dictionary<SpawnableEnemyWithRarity, int> baseRarities = new();
     }
 }
