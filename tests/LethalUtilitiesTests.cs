@@ -326,6 +326,9 @@ public class MultiplierSpawnShipAndLobbyTests : GameTest
         world.titan.currentWeather = LevelWeatherType.Rainy;
         world.manager.LoadNewLevel(0, world.titan);
         Assert.Equal("Snare Flea 54, Jester 18, Pest 12, Thumper 54", Rarities(world.titan));
+        world.titan.currentWeather = LevelWeatherType.None;
+        world.manager.LoadNewLevel(0, world.titan);
+        Assert.Equal("Snare Flea 54, Jester 10, Pest 12, Thumper 54", Rarities(world.titan));
     }
 
     [Fact]

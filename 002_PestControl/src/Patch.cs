@@ -9,7 +9,7 @@ namespace PestControl
     {
         /// <summary>
         /// Runs as a prefix so rarities are scaled before the level spawns; each load scales the
-        /// rarity that the enemy had before its first load, so loads don't compound.
+        /// rarity it had before this patch last scaled it, so loads don't compound.
         /// </summary>
         [HarmonyPatch(typeof(RoundManager), "LoadNewLevel"), HarmonyPrefix]
         private static void LoadNewLevel(ref SelectableLevel newLevel)
@@ -31,10 +31,13 @@ namespace PestControl
                     {
                         // Set new rarity according to weight
                         int rarity = enemy.rarity;
-                        if (!baseRarities.ContainsKey(enemy)) baseRarities[enemy] = rarity;
+                        // A rarity set anew since the last load, by the game or another plug-in, is
+                        // the new base; one still as scaled here is scaled from its old base.
+                        if (!scaledRarities.TryGetValue(enemy, out var last) || last.scaled != rarity) last = (rarity, rarity);
                         // Truncates toward zero, so multiplier 0.5 on rarity 25 plus 0 gives 12,
                         // and a negative result stays negative.
-                        enemy.rarity = (int)(baseRarities[enemy] * pair.Value.x + pair.Value.y);
+                        enemy.rarity = (int)(last.baseRarity * pair.Value.x + pair.Value.y);
+                        scaledRarities[enemy] = (last.baseRarity, enemy.rarity);
                         Plugin.Log.LogInfo($"{entry}, old rarity: {rarity}, new rariy: {enemy.rarity}");
 
                         // Break from weights loop
@@ -56,6 +59,6 @@ namespace PestControl
 
         private static Dictionary<string, Vector2> weights = new();
 
-        private static Dictionary<SpawnableEnemyWithRarity, int> baseRarities = new();
+        private static Dictionary<SpawnableEnemyWithRarity, (int baseRarity, int scaled)> scaledRarities = new();
     }
 }
