@@ -41,13 +41,13 @@ internal class GearPatch
 		if (!player || !__instance.IsOwner) return false;
 
 		if(!Physics.Raycast(new Ray(player.gameplayCamera.transform.position, player.gameplayCamera.transform.forward), out RaycastHit raycastHit, 3f, 2816)) return false;
-		DoorLock component = raycastHit.transform.GetComponent<DoorLock>();
-		if (!component || component.isPickingLock) return false;
-		if(!component.isLocked && !GearSettings.KeysCanLockDoors.Value) return false;
+		DoorLock doorLock = raycastHit.transform.GetComponent<DoorLock>();
+		if (!doorLock || doorLock.isPickingLock) return false;
+		if(!doorLock.isLocked && !GearSettings.KeysCanLockDoors.Value) return false;
 		// The lock is read before the RPC, which on the host turns the door at once.
-		bool wasLocked = component.isLocked;
+		bool wasLocked = doorLock.isLocked;
 		// The same RPC is sent whether the door is locked or unlocked.
-		component.UnlockDoorServerRpc();
+		doorLock.UnlockDoorServerRpc();
 		// The key is despawned unless it is reusable for what it just did: unlocking or locking.
 		if (wasLocked ? !GearSettings.ReusableUnlockKeys.Value :
 			!GearSettings.ReusableLockKeys.Value) player.DespawnHeldObject();

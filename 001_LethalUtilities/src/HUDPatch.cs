@@ -15,9 +15,9 @@ internal class HUDPatch
         if (HUDSettings.TimeDisplay.Value == ClockType.Display12Hour) return true;
         // Minutes are offset by 360. Example: timeNormalized 0.5 with 18 hours gives 540+360 =
         // 900, so hour 15, minute 0.
-        int num = (int)(timeNormalized * (60f * numberOfHours)) + 360;
-        int hour = (int)Mathf.Floor(num / 60);
-        int minute = num % 60;
+        int totalMinutes = (int)(timeNormalized * (60f * numberOfHours)) + 360;
+        int hour = (int)Mathf.Floor(totalMinutes / 60);
+        int minute = totalMinutes % 60;
         // Leading zeros are trimmed, so 06:30 shows as "6:30". Returning false skips the game's
         // SetClock.
         ___clockNumber.text = $"{hour:00}{(HUDSettings.TimeDisplay.Value == ClockType.Display24Hour ? ":" : "")}{minute:00}".TrimStart('0');

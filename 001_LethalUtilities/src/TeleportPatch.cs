@@ -23,7 +23,7 @@ namespace LethalUtilities
         /// </summary>
         [HarmonyPatch(typeof(ShipTeleporter), "Awake")]
         [HarmonyPrefix]
-        static void PostShipTPAwake( ref float ___cooldownAmount, ref float ___cooldownTime, ref bool ___isInverseTeleporter)
+        static void PreShipTPAwake( ref float ___cooldownAmount, ref float ___cooldownTime, ref bool ___isInverseTeleporter)
         {
             int CooldownInSeconds = ___isInverseTeleporter == false ? TeleportSettings.CooldownTP.Value : TeleportSettings.CooldownInverseTP.Value;
             // A configured value of 210 for the inverse teleporter or 10 for the normal one leaves
@@ -65,12 +65,12 @@ namespace LethalUtilities
                 if ( (!ThisItem) == true )
                     continue;
                 // Keeps the held item for the two options that protect held items.
-                var Condition1 = ( ( ChosenOption == ItemsOnTPOptions.DropExceptHeldItem || ChosenOption == ItemsOnTPOptions.DropExceptGearAndHeldItem ) && ThisItem.isHeld );
+                var KeepHeldItem = ( ( ChosenOption == ItemsOnTPOptions.DropExceptHeldItem || ChosenOption == ItemsOnTPOptions.DropExceptGearAndHeldItem ) && ThisItem.isHeld );
                 // Keeps any item of one of these gear types for the two options that protect gear.
-                var Condition2 = ( ( ChosenOption == ItemsOnTPOptions.DropExceptGear || ChosenOption == ItemsOnTPOptions.DropExceptGearAndHeldItem ) &&
+                var KeepGear = ( ( ChosenOption == ItemsOnTPOptions.DropExceptGear || ChosenOption == ItemsOnTPOptions.DropExceptGearAndHeldItem ) &&
                 ( ThisItem is ExtensionLadderItem || ThisItem is JetpackItem || ThisItem is KeyItem || ThisItem is RadarBoosterItem || ThisItem is RemoteProp || ThisItem is BoomboxItem || ThisItem is ClipboardItem || ThisItem is FlashlightItem ||
                   ThisItem is LockPicker || ThisItem is MapDevice || ThisItem is Shovel || ThisItem is WalkieTalkie || ThisItem is StunGrenadeItem || ThisItem is TetraChemicalItem || ThisItem is ShotgunItem || ThisItem is HauntedMaskItem || ThisItem is GunAmmo || ThisItem is WhoopieCushionItem || ThisItem is SprayPaintItem));
-                if (Condition1 || Condition2)
+                if (KeepHeldItem || KeepGear)
                 {
                     SaveItemList[i] = ThisItem;
                     __instance.ItemSlots[i] = null;
@@ -104,34 +104,34 @@ namespace LethalUtilities
         [HarmonyPrefix]
         static bool TeleportPlayerOutWithInverseTeleporter(ref ShipTeleporter __instance, ref int[] ___playersBeingTeleported, int playerObj, Vector3 teleportPos)
         {
-            PlayerControllerB player1 = StartOfRound.Instance.allPlayerScripts[playerObj];
-            if (player1.isPlayerDead)
+            PlayerControllerB player = StartOfRound.Instance.allPlayerScripts[playerObj];
+            if (player.isPlayerDead)
             {
                 return true;
             }
 
             // DropAllHeldItems is called before shipTeleporterId is cleared, so the keep rules
             // above still see this teleporter's id.
-            player1.DropAllHeldItems(true);
-            player1.shipTeleporterId = -1;
-            ___playersBeingTeleported[player1.playerClientId] = (int)player1.playerClientId;
+            player.DropAllHeldItems(true);
+            player.shipTeleporterId = -1;
+            ___playersBeingTeleported[player.playerClientId] = (int)player.playerClientId;
             // The reverb change is skipped when the scene has no AudioReverbPresets.
             if (UnityEngine.Object.FindObjectOfType<AudioReverbPresets>())
             {
-                UnityEngine.Object.FindObjectOfType<AudioReverbPresets>().audioPresets[2].ChangeAudioReverbForPlayer(player1);
+                UnityEngine.Object.FindObjectOfType<AudioReverbPresets>().audioPresets[2].ChangeAudioReverbForPlayer(player);
             }
-            player1.isInElevator = false;
-            player1.isInHangarShipRoom = false;
+            player.isInElevator = false;
+            player.isInHangarShipRoom = false;
             // The player is marked as inside the facility, out of the ship and elevator, before
             // the position moves.
-            player1.isInsideFactory = true;
-            player1.averageVelocity = 0f;
-            player1.velocityLastFrame = Vector3.zero;
-            player1.TeleportPlayer(teleportPos);
-            player1.beamOutParticle.Play();
+            player.isInsideFactory = true;
+            player.averageVelocity = 0f;
+            player.velocityLastFrame = Vector3.zero;
+            player.TeleportPlayer(teleportPos);
+            player.beamOutParticle.Play();
             __instance.shipTeleporterAudio.PlayOneShot(__instance.teleporterBeamUpSFX);
-            player1.movementAudio.PlayOneShot(__instance.teleporterBeamUpSFX);
-            if (player1 == GameNetworkManager.Instance.localPlayerController)
+            player.movementAudio.PlayOneShot(__instance.teleporterBeamUpSFX);
+            if (player == GameNetworkManager.Instance.localPlayerController)
             {
                 // Screen shake only runs on the client that owns this player.
                 Debug.Log("Teleporter shaking camera");
