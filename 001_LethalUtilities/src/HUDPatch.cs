@@ -16,7 +16,7 @@ internal class HUDPatch
         // Minutes are offset by 360. Example: timeNormalized 0.5 with 18 hours gives 540+360 =
         // 900, so hour 15, minute 0.
         int totalMinutes = (int)(timeNormalized * (60f * numberOfHours)) + 360;
-        int hour = (int)Mathf.Floor(totalMinutes / 60);
+        int hour = totalMinutes / 60;
         int minute = totalMinutes % 60;
         // Leading zeros are trimmed, so 06:30 shows as "6:30". Returning false skips the game's
         // SetClock.

@@ -16,9 +16,6 @@ internal class SpawnPatch
     [HarmonyPostfix]
     private static void PatchCHECK(ref SelectableLevel newLevel)
     {
-        // The cast assumes levelID matches the numbering of MapLevel.
-        MapLevel Map = (MapLevel)newLevel.levelID;
-        LevelWeatherType Weather = newLevel.currentWeather;
         UtilsMod.MLS.LogInfo($"{RoundManager.Instance.hourTimeBetweenEnemySpawnBatches} {RoundManager.Instance.minEnemiesToSpawn} {RoundManager.Instance.minOutsideEnemiesToSpawn} {newLevel.maxEnemyPowerCount} {newLevel.maxOutsideEnemyPowerCount} {newLevel.maxDaytimeEnemyPowerCount} {newLevel.spawnProbabilityRange} {newLevel.daytimeEnemiesProbabilityRange} {newLevel.timeToArrive} {newLevel.OffsetFromGlobalTime}");
 
     }

@@ -57,7 +57,7 @@ namespace LethalUtilities
         public static ConfigEntry<bool> FixConfigEnabledEntryV1_2_0(ConfigFile CONFIG, ConfigDefinition CD, string Description)
         {
             ConfigEntry<bool> Default = CONFIG.Bind("Active Settings", "ConfigEnabled", false, Description);
-            ConfigEntry<bool> ConfigEnableEntry = CONFIG.Bind(CD.Section, CD.Key, false, "[DEPRECATED]: Moved to ConfigEnabled, but still works if either is set to true.\n" + Description.ToString());
+            ConfigEntry<bool> ConfigEnableEntry = CONFIG.Bind(CD.Section, CD.Key, false, "[DEPRECATED]: Moved to ConfigEnabled, but still works if either is set to true.\n" + Description);
 
             Default.Value = Default.Value || ConfigEnableEntry.Value;
 
@@ -220,12 +220,11 @@ namespace LethalUtilities
 
             #region ModVersion Save
 
-            ConfigFile MyConfigFile = UtilsMod.GeneralConfig;
             // This binds the same entry as MODVERSION, so later launches skip the legacy
             // migration.
-            ConfigEntry<string> MyConfigEntry = MyConfigFile.Bind("Active Settings", "ModVersion", ModVersion, "Version of the mod from which the configs were saved.");
+            ConfigEntry<string> MyConfigEntry = GeneralConfig.Bind("Active Settings", "ModVersion", ModVersion, "Version of the mod from which the configs were saved.");
             MyConfigEntry.Value = ModVersion;
-            MyConfigFile.Save();
+            GeneralConfig.Save();
 
             MLS.LogInfo("Saved mod version to GeneralConfig.");
 
